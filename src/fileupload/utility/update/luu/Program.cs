@@ -43,9 +43,14 @@ namespace luu
                         File.Copy(f, Path.Combine(dest, Path.GetFileName(f)), true);
                         Console.WriteLine(" success");
                     }
-                    catch
+                    catch (Exception e)
                     {
                         Console.WriteLine("");
+                        if (i == 14)
+                        {
+                            Console.WriteLine("Failed to copy [{0}]: {1}", f, e.Message);
+                            Environment.ExitCode = 1;
+                        }
                         continue;
                     }
                     break;
